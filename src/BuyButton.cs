@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or behaviour yet; adds nothing to its object.
+/// </summary>
+public class BuyButton : MonoBehaviour {
+	
+}

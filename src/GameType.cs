@@ -1,0 +1,4 @@
+/// <summary>
+/// Selects whether a session runs as arcade or career.
+/// </summary>
+public enum GameType { Arcade, Career }

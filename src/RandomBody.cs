@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class RandomBody : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}
