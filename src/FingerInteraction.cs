@@ -21,6 +21,20 @@ public class FingerInteraction : MonoBehaviour
         m_ShieldGo.SetActive(false);
     }
 
+    /// <summary>
+    /// While the shield is down, damage lowers this character's health and raises the shield for
+    /// m_ShieldDuration seconds; while it is up, damage is ignored.
+    /// </summary>
+    public void TakeDamage(Character attacker, float damage)
+    {
+        if (m_ShieldGo.activeSelf)
+            return;
+        m_Character.Health -= damage;
+        m_ShieldGo.SetActive(true);
+        float timer = 0;
+        DOTween.To(() => timer, x => timer = x, m_ShieldDuration, m_ShieldDuration).OnComplete(() => m_ShieldGo.SetActive(false));
+    }
+
 	void Update ()
 	{
 		if (transform.parent != null && Camera.main != null) 

@@ -65,7 +65,7 @@ public class NotificationHandler : MonoBehaviour {
         switch (a_trafficLight.m_status)
         {
             case TrafficSystemTrafficLight.Status.GREEN: SetNotification(true, greenLights[(int)currentGameType], " Passed on Green"); break;
-            case TrafficSystemTrafficLight.Status.RED: SetNotification(false, greenLights[(int)currentGameType], " Passed on Red"); break;
+            case TrafficSystemTrafficLight.Status.RED: SetNotification(false, redLights[(int)currentGameType], " Passed on Red"); break;
         }
     }
 
