@@ -36,9 +36,9 @@ public class DataManager : BaseDataManager
         get { return (DataManager)CustomUnitySingletonPersistent<BaseDataManager>.Instance; }
     }
 
-    internal int currentPack;
-    internal int currentLevel;
-    internal GameType currentGameType = GameType.Career;
+    public int currentPack;
+    public int currentLevel;
+    public GameType currentGameType = GameType.Career;
 
     internal static int levelKey(int pack, int level)
     {

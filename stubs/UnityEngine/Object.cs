@@ -229,10 +229,10 @@ namespace UnityEngine
                 if (c is MonoBehaviour) Refresh((MonoBehaviour)c);
                 return;
             }
-            while (go.transform.childCount > 0) DestroyNow(go.transform.GetChild(go.transform.childCount - 1).gameObject);
-            go.transform.parent = null;
-            foreach (Component c in go.components.ToArray()) DestroyNow(c);
             go.destroyed = true;
+            while (go.transform.childCount > 0) DestroyNow(go.transform.GetChild(go.transform.childCount - 1).gameObject);
+            foreach (Component c in go.components.ToArray()) DestroyNow(c);
+            if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
             GameObject.all.Remove(go);
         }
 
