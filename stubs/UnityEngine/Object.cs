@@ -98,8 +98,6 @@ namespace UnityEngine
             return c;
         }
 
-        public static GameObject Find(string name) { return all.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
-
         public void SendMessage(string methodName, object value = null)
         {
             foreach (MonoBehaviour m in components.OfType<MonoBehaviour>().ToArray())
