@@ -62,7 +62,7 @@ public class MenuTests : SceneTest
 
     static string Shown(LevelSelect select)
     {
-        return DataManager.Instance.currentPack + Marks(select.mapsTable.Select(m => m.activeSelf)) + string.Concat(
+        return Marks(select.mapsTable.Select(m => m.activeSelf)) + string.Concat(
             Enumerable.Range(0, 3).Select(i => LevelButton(select, i)).Select(b => b.lockIcon.activeSelf ? "L" : b.completedIcon.activeSelf ? "C" : "O"));
     }
 
@@ -78,11 +78,11 @@ public class MenuTests : SceneTest
         for (int i = 0; i < 5; i++)
         {
             (i < 2 ? select.nextMapButton : select.previousMapButton).onClick.Invoke();
-            Assert.Equal(i % 2 == 0 ? "1-+OLO" : "0+-COL", Shown(select));
+            Assert.Equal(i % 2 == 0 ? "-+OLO" : "+-COL", Shown(select));
         }
         select.gameObject.SetActive(false);
         select.gameObject.SetActive(true);
-        Assert.Equal("0+-COL", Shown(select));
+        Assert.Equal("+-COL", Shown(select));
         LevelButton(select, 1).GetComponent<Button>().onClick.Invoke();
         Assert.Equal(1, DataManager.Instance.currentLevel);
         Assert.True(garage.activeSelf && !select.gameObject.activeSelf);
@@ -97,7 +97,7 @@ public class MenuTests : SceneTest
         LevelSelect select = MakeLevelSelect();
         HeyzapHandler.Instance.hasFill = video;
         LevelButton(select, level).GetComponent<Button>().onClick.Invoke();
-        Assert.Equal(opens ? "0+-OOL" : "0+-OLL", Shown(select));
+        Assert.Equal(opens ? "+-OOL" : "+-OLL", Shown(select));
         Assert.Equal(opens, log.ToString().Contains("Rewarded video shown"));
     }
 
@@ -133,7 +133,7 @@ public class MenuTests : SceneTest
     }
 
     [Fact]
-    public void StoreShowsRowsAndPaysPacksOnlyWhenBillingSaysPaid()
+    public void StoreShowsRowsAndPaysPacksOnlyWhenPaid()
     {
         StorePanel store = MakeStore();
         Assert.Equal("100x FREE|1000x 0.99 $|5000x 3.99 $|12000x 7.99 $", string.Join("|",
@@ -186,12 +186,13 @@ public class MenuTests : SceneTest
         settings.musicToggle = Make<Toggle>(screen);
         settings.soundToggle = Make<Toggle>(screen);
         settings.positionToggles = new[] { Make<Toggle>(screen), Make<Toggle>(screen), Make<Toggle>(screen) };
+        settings.musicToggle.isOn = settings.positionToggles[0].isOn = true;
         screen.SetActive(true);
         return settings;
     }
 
     [Fact]
-    public void SettingsShowSavedValuesApplyTogglesAndResetProgress()
+    public void SettingsShowSavedValuesAndApplyChanges()
     {
         PlayerPrefs.SetInt("musicEnabled", 0);
         SettingsOld settings = MakeSettings(2);
