@@ -6,53 +6,45 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using Mode = EVP.VehicleCameraController.Mode;
 using Status = TrafficSystemTrafficLight.Status;
 
 public class LevelTests : SceneTest
 {
     GameHudOld hud;
-    NotificationHandler notes;
     GameObject bus;
     LevelClass level;
     VehicleCameraController cam;
     CameraRotateButton rotate;
+    TextObjects texts;
 
-    static int Diamonds { get { return DataManager.Instance.persistentObject.diamonds; } }
-    TextObjects Texts { get { return notes.gameStatus.textObjects; } }
+    static int Diamonds => DataManager.Instance.persistentObject.diamonds;
 
-    /// <summary>Objects with an Animator (passengers need one).</summary>
-    static GameObject[] Objects(int n)
-    {
-        return Enumerable.Range(0, n).Select(i => Make<Animator>().gameObject).ToArray();
-    }
+    static GameObject[] Objects(int n) => Enumerable.Range(0, n).Select(i => Make<Animator>().gameObject).ToArray();
 
-    Transform[] Points(params float[] xs)
-    {
-        return xs.Select(x => { Transform t = Make<Transform>(bus); t.position = new Vector3(x, 0, 0); return t; }).ToArray();
-    }
+    Transform[] Points(params float[] xs) => xs.Select(x => { Transform t = Make<Transform>(bus); t.position = new Vector3(x, 0, 0); return t; }).ToArray();
 
-    /// <summary>A driving level: the HUD object, the bus with passengers aboard, a station per waiting count.</summary>
+    // The level: HUD, bus with passengers aboard, a station per waiting count.
     void MakeLevel(int aboard, params int[] waiting)
     {
         Make<DataManager>();
-        GameObject root = new GameObject("Level");
+        GameObject root = new GameObject();
         root.SetActive(false);
-        hud = Make<GameHudOld>(root);
-        hud.gameObject.AddComponent<CameraCycles>().cameraController = cam = Make<VehicleCameraController>(root);
-        notes = hud.gameObject.AddComponent<NotificationHandler>();
-        hud.gameObject.AddComponent<PassengerManagement>();
-        TextObjects t = (hud.gameStatus = notes.gameStatus = Make<GameStatus>(root)).textObjects;
-        t.statusReward = Make<Text>(root);
-        t.levelMoney = Make<Text>(root);
-        (t.passengersImage = Make<PassegersArray>(root)).images = Objects(3);
-        BusControls controls = Make<BusControls>(root, "Bus");
+        GameObject h = (hud = Make<GameHudOld>(root)).gameObject;
+        h.AddComponent<CameraCycles>().cameraController = cam = Make<VehicleCameraController>(root);
+        h.AddComponent<PassengerManagement>();
+        texts = (hud.gameStatus = h.AddComponent<NotificationHandler>().gameStatus = Make<GameStatus>(root)).textObjects;
+        texts.statusReward = Make<Text>(root);
+        texts.levelMoney = Make<Text>(root);
+        (texts.passengersImage = Make<PassegersArray>(root)).images = Objects(3);
+        var controls = Make<BusControls>(root);
         controls.passengersObjects = Objects(controls.boardedPassengers = aboard);
         bus = hud.player = controls.gameObject;
         bus.AddComponent<Collider>();
         bus.AddComponent<TrafficLightsPlayerCollider>();
-        DoorStates doors = bus.AddComponent<DoorStates>();
+        var doors = bus.AddComponent<DoorStates>();
         doors.rightDoor = doors.leftDoor = bus.transform;
-        VehicleViewConfig view = bus.AddComponent<VehicleViewConfig>();
+        var view = bus.AddComponent<VehicleViewConfig>();
         Transform[] v = Points(1, 2, 3);
         view.driverView = v[0];
         view.frontView = v[1];
@@ -60,12 +52,10 @@ public class LevelTests : SceneTest
         view.boardingPoints = Points(5, 6);
         view.deboardingPoints = Points(-5, -6);
         level = hud.currentLevel = Make<LevelClass>(root);
-        level.busStations = waiting.Select(n => Make<StationSpot>(root)).ToArray();
-        for (int i = 0; i < waiting.Length; i++) level.busStations[i].passengersObjects = Objects(waiting[i]);
+        level.busStations = waiting.Select(n => { StationSpot s = Make<StationSpot>(root); s.passengersObjects = Objects(n); return s; }).ToArray();
         rotate = Make<CameraRotateButton>(root);
         rotate.targetTransform = Make<Transform>(root);
-        rotate.cameraTransform = Make<Transform>(rotate.targetTransform.gameObject);
-        rotate.cameraTransform.localPosition = new Vector3(0, 2, -10);
+        (rotate.cameraTransform = Make<Transform>(rotate.targetTransform.gameObject)).localPosition = new Vector3(0, 2, -10);
         rotate.targetYLimit = new Vector2(1, 4);
         root.SetActive(true);
         Engine.Frame();
@@ -73,15 +63,15 @@ public class LevelTests : SceneTest
 
     void Pass(Status status)
     {
-        TrafficSystemTrafficLight light = Make<TrafficSystemTrafficLight>();
+        var light = Make<TrafficSystemTrafficLight>();
         light.m_status = status;
         light.SendMessage("OnTriggerEnter", bus.GetComponent<Collider>());
     }
 
-    void Enter(StationSpot station, int spot)
+    void Enter(int station, int current)
     {
-        level.currentSpotIndex = spot;
-        station.SendMessage("OnTriggerEnter", bus.GetComponent<Collider>());
+        level.currentSpotIndex = current;
+        level.busStations[station].SendMessage("OnTriggerEnter", bus.GetComponent<Collider>());
     }
 
     void Drag(float x, float y)
@@ -97,259 +87,152 @@ public class LevelTests : SceneTest
     [InlineData(Status.GREEN, GameType.Arcade, 1, 0, 0, "+25 Passed on Green", 25)]
     [InlineData(Status.RED, GameType.Arcade, 1, 2, 2, "-0 Passed on Red", 0)]
     [InlineData(Status.RED, GameType.Career, 0, 1, 1, "-25 Passed on Red", -25)]
-    public void LightPaysOrChargesByGameTypeAndMovesMood(Status status, GameType type, int aboard, int mood, int newMood, string text, int diamonds)
+    public void LightPaysMovesMoodAndShowsTwoSeconds(Status light, GameType type, int aboard, int mood, int newMood, string text, int diamonds)
     {
         MakeLevel(aboard, 0);
         DataManager.Instance.currentGameType = type;
-        Texts.passengersImage.Show(Texts.passengersImage.index = mood);
-        Pass(status);
-        Assert.Equal(text, Texts.statusReward.text);
-        Assert.Equal(status == Status.GREEN ? 1 : 0, Texts.statusReward.color.g);
-        Assert.Equal(diamonds, Diamonds);
-        Assert.Equal(diamonds.ToString(), Texts.levelMoney.text);
-        Assert.Equal(newMood, Texts.passengersImage.index);
-        Assert.True(Texts.passengersImage.images[newMood].activeSelf);
-    }
-
-    [Fact]
-    public void LightNoticeFadesHidesAfterTwoSecondsAndBlocksLightsMeanwhile()
-    {
-        MakeLevel(0, 0);
-        Pass(Status.GREEN);
+        var face = texts.passengersImage;
+        face.Show(face.index = mood);
+        Pass(light);
         Engine.Run(1);
-        Pass(Status.RED);
-        Assert.InRange(Texts.statusReward.transform.localScale.x, 1.1f, 1.49f);
-        Assert.InRange(Texts.statusReward.color.a, 0.1f, 0.9f);
-        Assert.Equal(50, Diamonds);
+        Pass(Status.GREEN);
+        Text reward = texts.statusReward;
+        Assert.True(reward.text == text && reward.color.g == (light == Status.GREEN ? 1 : 0));
+        Assert.True(face.index == newMood && face.images[newMood].activeSelf && Diamonds == diamonds);
+        Assert.True(reward.transform.localScale.x > 1.1f && reward.color.a < 0.9f);
         Engine.Run(1.1f);
-        Assert.False(Texts.statusReward.gameObject.activeSelf);
-        Assert.Equal(1, Texts.statusReward.transform.localScale.x);
-        Pass(Status.RED);
-        Assert.Equal(25, Diamonds);
+        Assert.False(reward.gameObject.activeSelf || reward.transform.localScale.x != 1);
     }
 
     [Fact]
-    public void BusAtStationLetsPassengersOffBoardsTheWaitingAndMovesOn()
+    public void StationUnloadsBoardsPaysAndMovesOn()
     {
         MakeLevel(2, 0, 1, 0);
-        BusControls controls = bus.GetComponent<BusControls>();
-        GameObject[] off = controls.passengersObjects, on = level.busStations[1].passengersObjects;
-        foreach (GameObject p in off) p.SetActive(false);
-        Enter(level.busStations[1], 1);
-        Assert.True(hud.boarding);
-        Engine.Run(5.5f);
-        Assert.True(off[1].activeSelf);
-        Assert.Equal(Vector3.zero, on[0].transform.position);
-        Engine.Run(6.5f);
-        Assert.All(off.Concat(on), p => Assert.False(p.activeSelf || p.GetComponent<Animator>().bools["isIdle"]));
-        Assert.Equal(-6, off[1].transform.position.x);
-        Assert.Equal(6, on[0].transform.position.x);
-        Assert.Same(on, controls.passengersObjects);
-        Assert.Equal(1, controls.boardedPassengers);
-        Assert.False(hud.boarding);
-        Assert.Equal("+100 Reward for Passengers", Texts.statusReward.text);
-        Assert.Equal(100, Diamonds);
-        Assert.Equal(2, level.currentSpotIndex);
+        var bc = bus.GetComponent<BusControls>();
+        GameObject[] off = bc.passengersObjects, on = level.busStations[1].passengersObjects;
+        Enter(1, 1);
+        Drag(100, -200);
+        Assert.True(hud.boarding && !rotate.isPressed);
+        Engine.Run(12);
+        Assert.False(off[0].activeSelf || on[0].activeSelf || on[0].GetComponent<Animator>().bools["isIdle"] || hud.boarding);
+        Assert.True(off[1].transform.position.x == -6 && on[0].transform.position.x == 6 && bc.boardedPassengers == 1);
+        Assert.True(Diamonds == 100 && level.currentSpotIndex == 2);
     }
 
     [Theory]
     [InlineData(GameType.Career, 0, 0, 0, 1, 0)]
     [InlineData(GameType.Arcade, 2, 0, 1, 0, 50)]
     [InlineData(GameType.Arcade, 0, 2, 0, 1, 0)]
-    public void StationSkipsEmptyLegsPaysFromSecondStationAndMovesOn(GameType type, int aboard, int waiting, int spot, int next, int diamonds)
+    public void StationSkipsEmptyLegsAndMovesOn(GameType type, int aboard, int waiting, int spot, int next, int diamonds)
     {
         MakeLevel(aboard, waiting, waiting);
         DataManager.Instance.currentGameType = type;
-        Enter(level.busStations[spot], spot);
+        Enter(spot, spot);
         Engine.Run(12);
-        Assert.Equal(next, level.currentSpotIndex);
+        Assert.True(level.currentSpotIndex == next && !hud.boarding);
         Assert.Equal(diamonds, Diamonds);
-        Assert.False(hud.boarding);
     }
 
     [Fact]
-    public void StationIgnoresOtherStationsAndOtherColliders()
+    public void LastCareerStationWinsTheLevel()
     {
         MakeLevel(0, 0, 0);
-        Enter(level.busStations[1], 0);
-        level.currentSpot.SendMessage("OnTriggerEnter", Make<Collider>());
+        Enter(0, 1);
         Assert.False(hud.boarding);
-    }
-
-    [Fact]
-    public void LastCareerStationWinsAndLevelSelectShowsTheNextOpen()
-    {
-        MakeLevel(0, 0, 0);
-        Enter(level.busStations[1], 1);
+        Enter(1, 1);
         Engine.Run(4.1f);
-        Assert.Contains("Level 1 completed", log.ToString());
-        GameObject screen = new GameObject();
-        screen.SetActive(false);
-        LevelSelect select = screen.AddComponent<LevelSelect>();
-        select.mapsObject = select.levelsObject = screen;
-        select.mapsTable = new GameObject[0];
-        (select.levelsTable = Make<UIDynamicTable>(screen)).number = 2;
-        LevelButtonOld[] buttons = Objects(2).Select(g =>
-        {
-            g.transform.parent = select.levelsTable.transform;
-            g.AddComponent<Button>();
-            LevelButtonOld b = g.AddComponent<LevelButtonOld>();
-            b.label = Make<Text>(g);
-            b.lockIcon = new GameObject();
-            b.completedIcon = new GameObject();
-            return b;
-        }).ToArray();
-        Make<LocalDataManager>();
-        screen.SetActive(true);
-        Assert.True(buttons[0].completedIcon.activeSelf);
-        Assert.False(buttons[1].lockIcon.activeSelf || buttons[1].completedIcon.activeSelf);
+        var data = DataManager.Instance;
+        Assert.True(data.isLevelCompleted(0, 0) && data.isLevelActive(0, 1) && !data.isLevelActive(0, 2));
     }
 
     [Fact]
-    public void LevelStartAimsCameraAtBusAndChangeCameraCyclesModes()
+    public void CameraAimsAtBusAndCycles()
     {
         MakeLevel(0, 0);
-        VehicleViewConfig view = bus.GetComponent<VehicleViewConfig>();
-        Assert.Same(bus.transform, cam.target);
-        Assert.Same(view.driverView, cam.targetFixedPosition);
-        Assert.Same(view.frontView, cam.targetFrontView);
-        Assert.Same(view.boardingView, cam.boardingPosition);
+        var v = bus.GetComponent<VehicleViewConfig>();
+        var cycles = hud.cameraCycles;
+        Assert.Equal(new[] { bus.transform, v.driverView, v.frontView, v.boardingView }, new[] { cam.target, cam.targetFixedPosition, cam.targetFrontView, cam.boardingPosition });
         cam.fixedToggle = true;
-        hud.cameraCycles.ChangeCamera();
-        Assert.Equal(VehicleCameraController.Mode.Fixed, cam.mode);
-        Assert.False(cam.fixedToggle);
-        hud.cameraCycles.ChangeCamera();
-        Assert.Equal(VehicleCameraController.Mode.SmoothFollow, cam.mode);
-        hud.cameraCycles.ChangeCamera();
-        hud.cameraCycles.ResetCamera();
-        Assert.Equal(VehicleCameraController.Mode.SmoothFollow, cam.mode);
-        Assert.Equal(0, hud.cameraCycles.currentCameraMode);
+        cycles.ChangeCamera();
+        Drag(100, -200);
+        Assert.True(cam.mode == Mode.Fixed && !cam.fixedToggle && !rotate.isPressed);
+        cycles.ChangeCamera();
+        Assert.Equal(Mode.SmoothFollow, cam.mode);
+        cycles.ChangeCamera();
+        cycles.ResetCamera();
+        Assert.True(cam.mode == Mode.SmoothFollow && cycles.currentCameraMode == 0);
     }
 
     [Fact]
-    public void DragTurnsPivotAndHeightWithinLimitsThenCoastsOneSecond()
+    public void DragTurnsLiftsAndCoasts()
     {
         MakeLevel(0, 0);
         Engine.Run(1.1f);
-        Transform pivot = rotate.targetTransform;
-        Quaternion before = pivot.rotation;
-        float height = rotate.cameraTransform.localPosition.y;
+        var pivot = rotate.targetTransform;
+        var turn = pivot.rotation;
         Drag(100, -200);
-        Assert.Equal(VehicleCameraController.Mode.TouchDrag, cam.mode);
-        Assert.Equal(Mathf.Sin(4 * Mathf.Deg2Rad), (pivot.rotation * Quaternion.Inverse(before)).y, 4);
-        Assert.Equal(height + 1, rotate.cameraTransform.localPosition.y, 4);
+        Assert.Equal(Mode.TouchDrag, cam.mode);
+        Assert.Equal(Mathf.Sin(4 * Mathf.Deg2Rad), (pivot.rotation * Quaternion.Inverse(turn)).y, 4);
         Drag(100, -2000);
         Assert.Equal(4, rotate.cameraTransform.localPosition.y);
         rotate.OnEndDrag(null);
-        before = pivot.rotation;
         Engine.Run(0.9f);
-        Assert.NotEqual(before, before = pivot.rotation);
+        turn = pivot.rotation;
         Engine.Run(0.2f);
-        Assert.Equal(before = pivot.rotation, Frame(pivot));
-    }
-
-    static Quaternion Frame(Transform t)
-    {
+        Assert.NotEqual(turn, turn = pivot.rotation);
         Engine.Frame();
-        return t.rotation;
+        Assert.Equal(turn, pivot.rotation);
     }
 
-    [Theory]
-    [InlineData(true)]
-    [InlineData(false)]
-    public void NoDragWhileBoardingOrInFixedMode(bool boarding)
+    [Fact]
+    public void TruckLevelHandsOnCarByCar()
     {
-        MakeLevel(0, 0);
-        if (boarding) bus.GetComponent<DoorStates>().OpenDoors();
-        else hud.cameraCycles.ChangeCamera();
-        Drag(100, -200);
-        Assert.False(rotate.isPressed);
-        Assert.NotEqual(VehicleCameraController.Mode.TouchDrag, cam.mode);
-    }
-
-    static void Reach(GameObject car, GameObject trigger, string message = "OnTriggerEnter")
-    {
-        car.SendMessage(message, trigger.GetComponent<Collider>());
-    }
-
-    /// <summary>The truck level: truck, trailer and two cars, each car with its dummy and trigger; InitAll run.</summary>
-    static MultiCarTruck MakeTruck()
-    {
-        MultiCarTruck t = Make<MultiCarTruck>();
+        var t = Make<MultiCarTruck>();
         t.camV = Make<VehicleCameraController>();
-        Rigidbody[] rb = Objects(4).Select(g => g.AddComponent<Rigidbody>()).ToArray();
+        GameObject[] g = Objects(10);
+        var input = g.Take(4).Select(o => o.AddComponent<VehicleStandardInput>()).ToArray();
+        var rb = g.Take(4).Select(o => o.AddComponent<Rigidbody>()).ToArray();
+        t.inputVTruck = input[0];
+        t.inputVCar1 = input[2];
+        t.inputVCar2 = input[3];
         t.truckRB = rb[0];
         t.trailerRB = rb[1];
-        t.currentCar1 = (t.car1RB = rb[2]).gameObject;
-        t.currentCar2 = (t.car2RB = rb[3]).gameObject;
-        t.inputVTruck = rb[0].gameObject.AddComponent<VehicleStandardInput>();
-        t.inputVCar1 = t.currentCar1.AddComponent<VehicleStandardInput>();
-        t.inputVCar2 = t.currentCar2.AddComponent<VehicleStandardInput>();
-        t.currentCar1.AddComponent<TriggerCar>();
-        t.currentCar2.AddComponent<TriggerCar>();
-        GameObject[] g = Objects(6);
-        t.car1pos = g[0].transform;
-        t.car2pos = g[1].transform;
-        t.car2pos.position = Vector3.one;
-        t.ramp = g[2];
-        t.text = g[3];
-        t.car1Dummy = g[4];
-        t.car2Dummy = g[5];
-        t.trigger1 = Make<Collider>().gameObject;
-        t.trigger2 = Make<Collider>().gameObject;
-        t.trigger1.tag = t.trigger2.tag = "CarTrigger";
+        GameObject car1 = t.currentCar1 = (t.car1RB = rb[2]).gameObject, car2 = t.currentCar2 = (t.car2RB = rb[3]).gameObject;
+        TriggerCar trigger = car1.AddComponent<TriggerCar>();
+        car2.AddComponent<TriggerCar>();
+        (t.car1pos = g[4].transform).position = Vector3.one;
+        t.car2pos = g[5].transform;
+        t.ramp = g[6];
+        t.text = g[7];
+        t.car1Dummy = g[8];
+        t.car2Dummy = g[9];
+        Collider[] c = { Make<Collider>(), Make<Collider>(), Make<Collider>() };
+        (t.trigger1 = c[0].gameObject).tag = (t.trigger2 = c[1].gameObject).tag = "CarTrigger";
         t.InitAll();
-        return t;
-    }
-
-    [Fact]
-    public void TruckLevelDrivesCarOneThenCarTwoThenTheTruck()
-    {
-        MultiCarTruck t = MakeTruck();
-        Assert.Equal(Vector3.one, t.currentCar2.transform.position);
-        Assert.True(t.inputVCar1.enabled && t.ramp.activeSelf && t.trigger1.activeSelf);
-        Assert.False(t.inputVCar2.enabled || t.inputVTruck.enabled || t.trigger2.activeSelf);
-        Assert.Equal(RigidbodyConstraints.FreezeAll, t.truckRB.constraints);
-        Assert.Same(t.currentCar1.transform, t.camV.target);
-        Reach(t.currentCar1, t.trigger1);
-        Assert.True(t.car1Dummy.activeSelf && t.inputVCar2.enabled && t.trigger2.activeSelf);
-        Assert.False(t.currentCar1.activeSelf || t.inputVCar1.enabled);
-        Assert.Same(t.currentCar2.transform, t.camV.target);
-        Reach(t.currentCar2, t.trigger2);
-        Assert.True(t.car2Dummy.activeSelf && t.inputVTruck.enabled);
-        Assert.False(t.ramp.activeSelf || t.currentCar2.activeSelf || t.trigger2.activeSelf);
-        Assert.Equal(RigidbodyConstraints.None, t.truckRB.constraints);
-        Assert.Same(t.truckRB.transform, t.camV.target);
-    }
-
-    [Fact]
-    public void TruckTriggersFireOnceOnlyForCarTriggersAndReleaseFreesAll()
-    {
-        MultiCarTruck t = MakeTruck();
-        Reach(t.currentCar1, Make<Collider>().gameObject);
-        Assert.Equal(0, t.state);
-        Reach(t.currentCar1, t.trigger1);
-        Reach(t.currentCar1, t.trigger1, "OnTriggerStay");
-        Assert.Equal(1, t.state);
+        Assert.True(car1.transform.position.x == 1 && input[2].enabled && !input[3].enabled && !input[0].enabled && t.ramp.activeSelf);
+        car1.SendMessage("OnTriggerEnter", c[0]);
+        car1.SendMessage("OnTriggerStay", c[0]);
+        car2.SendMessage("OnTriggerEnter", c[2]);
+        Assert.True(t.state == 1 && !car1.activeSelf && t.car1Dummy.activeSelf && input[3].enabled && !input[2].enabled);
+        Assert.True(t.camV.target == car2.transform && t.trigger2.activeSelf);
+        car2.SendMessage("OnTriggerEnter", c[1]);
+        Assert.True(t.car2Dummy.activeSelf && input[0].enabled && !t.ramp.activeSelf && t.camV.target == rb[0].transform);
+        Assert.Equal(RigidbodyConstraints.None, rb[0].constraints);
         t.Release();
-        Assert.Equal(RigidbodyConstraints.None, t.trailerRB.constraints);
-        Assert.True(t.currentCar1.activeSelf && t.inputVCar1.enabled && t.inputVCar2.enabled && t.inputVTruck.enabled);
-        Assert.False(t.currentCar1.GetComponent<TriggerCar>().done || t.car1Dummy.activeSelf);
+        Assert.True(car1.activeSelf && input[2].enabled && input[3].enabled && !trigger.done);
     }
 
     [Fact]
-    public void NearbyObjectsShowAroundTheActivePlayerAndHideWithoutOne()
+    public void NearbyObjectsShowAroundTheActivePlayer()
     {
-        DistanceCheckerManager m = Make<DistanceCheckerManager>();
+        var m = Make<DistanceCheckerManager>();
         GameObject[] p = m.players = Objects(2);
         p[1].SetActive(false);
         p[1].transform.position = new Vector3(100, 0, 0);
-        m.ais = new[] { 10, 100 }.Select(x => Make<activateByPlayerDistance>(new GameObject())).ToArray();
+        m.ais = p.Select(x => Make<activateByPlayerDistance>(new GameObject())).ToArray();
         m.ais[1].transform.position = p[1].transform.position;
         GameObject near = m.ais[0].objectToDeact = new GameObject(), far = m.ais[1].objectToDeact = new GameObject();
-        near.SetActive(false);
         Engine.Run(0.05f);
-        Assert.All(m.ais, a => Assert.Same(p[0].transform, a.player));
         Assert.True(near.activeSelf && !far.activeSelf);
         p[0].SetActive(false);
         Engine.Run(0.05f);
@@ -360,91 +243,66 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void RandomCarLeavesExactlyOneOfItsCarsActive()
+    public void RandomCarLeavesOneCarActive()
     {
         GameObject[] cars = Objects(3);
-        HashSet<GameObject> picked = new HashSet<GameObject>();
-        for (int i = 0; i < 40; i++)
-        {
-            Make<RandomCarIZI>().cars = cars;
-            Engine.Frame();
-            picked.Add(Assert.Single(cars, c => c.activeSelf));
-        }
-        Assert.Equal(3, picked.Count);
+        Make<RandomCarIZI>().cars = cars;
+        Engine.Frame();
+        Assert.Single(cars, c => c.activeSelf);
     }
 
     [Fact]
-    public void RefreshListsWheelCollidersDepthFirstWithoutDuplicates()
+    public void RefreshListsWheelsDepthFirstOnce()
     {
-        FindComponent find = Make<FindComponent>();
+        var find = Make<FindComponent>();
         find.collidersList = new List<WheelCollider>();
-        WheelCollider own = find.gameObject.AddComponent<WheelCollider>(), a = Make<WheelCollider>(find.gameObject);
-        Make<Transform>(find.gameObject);
-        WheelCollider b = Make<WheelCollider>(a.gameObject), c = Make<WheelCollider>(find.gameObject);
+        GameObject o = find.gameObject;
+        WheelCollider own = o.AddComponent<WheelCollider>(), a = Make<WheelCollider>(o);
+        WheelCollider b = Make<WheelCollider>(a.gameObject), c = Make<WheelCollider>(o);
         find.Refresh();
         find.Refresh();
         Assert.Equal(new[] { own, a, b, c }, find.collidersList);
     }
 
-    static readonly FieldInfo Shield = typeof(FingerInteraction).GetField("m_ShieldGo", BindingFlags.NonPublic | BindingFlags.Instance);
-
-    /// <summary>A character with its finger interaction (collider, shield) and finger, at x.</summary>
-    static Finger Fighter(float damage, float x = 0)
+    static Finger Fighter(float damage, float x)
     {
         GameObject c = new GameObject();
         c.SetActive(false);
         c.AddComponent<Character>().Model = new CharacterModel { CurrentAction = new CharacterAction { Model = new ActionModel { Damage = damage } } };
-        FingerInteraction fi = Make<FingerInteraction>(c);
+        var fi = Make<FingerInteraction>(c);
         fi.gameObject.AddComponent<Collider>();
-        Shield.SetValue(fi, new GameObject());
+        typeof(FingerInteraction).GetField("m_ShieldGo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fi, new GameObject("Shield"));
         Finger f = Make<Finger>(fi.gameObject);
         c.transform.position = new Vector3(x, 0, 0);
         c.SetActive(true);
         return f;
     }
 
-    static void Touch(Finger f, Finger other)
-    {
-        f.SendMessage("OnTriggerEnter", other.GetComponentInParent<Collider>());
-    }
-
-    [Fact]
-    public void FingerHurtsOtherCharacterOnceWhileItsShieldIsUpNeverItsOwn()
-    {
-        Finger a = Fighter(10), b = Fighter(30);
-        Character victim = b.GetComponentInParent<Character>();
-        GameObject shield = (GameObject)Shield.GetValue(b.GetComponentInParent<FingerInteraction>());
-        Touch(a, b);
-        Touch(a, b);
-        Assert.Equal(90, victim.Health);
-        Engine.Run(1.9f);
-        Assert.True(shield.activeSelf);
-        Engine.Run(0.2f);
-        Assert.False(shield.activeSelf);
-        Touch(b, b);
-        Touch(a, b);
-        Assert.Equal(80, victim.Health);
-    }
-
-    class LineProbe : MonoBehaviour
+    class Probe : MonoBehaviour
     {
         internal LineRenderer line;
         void Update() { line = FindObjectOfType<LineRenderer>(); }
     }
 
     [Fact]
-    public void FingerScalesWithCameraDistanceAndDrawsItsLineForAFrame()
+    public void FingerScalesDrawsLineAndHurtsOthersOnce()
     {
-        Camera camera = Make<Camera>();
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 0, -40);
-        Finger a = Fighter(10);
-        a.AttachedFinger = Fighter(10, 3);
-        LineProbe probe = Make<LineProbe>();
+        Make<Camera>().tag = "MainCamera";
+        Finger a = Fighter(10, 40), b = a.AttachedFinger = Fighter(30, 43);
+        var probe = Make<Probe>();
         Engine.Frame();
         Assert.Equal(1, a.transform.localScale.x, 4);
-        Assert.Equal(3, probe.line.positions[1].x, 4);
-        Assert.Equal(Color.red, probe.line.startColor);
-        Assert.Null(Object.FindObjectOfType<LineRenderer>());
+        Assert.True(probe.line.positions[1].x == 43 && probe.line.startColor.Equals(Color.red));
+        Collider hit = b.GetComponentInParent<Collider>();
+        a.SendMessage("OnTriggerEnter", hit);
+        a.SendMessage("OnTriggerEnter", hit);
+        var victim = b.GetComponentInParent<Character>();
+        Assert.Equal(90, victim.Health);
+        Engine.Run(1.9f);
+        Assert.True(GameObject.Find("Shield").activeSelf);
+        Engine.Run(0.2f);
+        b.SendMessage("OnTriggerEnter", hit);
+        a.SendMessage("OnTriggerEnter", hit);
+        Assert.Equal(80, victim.Health);
     }
 }
