@@ -24,13 +24,13 @@ public class LevelTests : SceneTest
 
     Transform[] Points(params float[] xs) => xs.Select(x => { Transform t = Make<Transform>(bus); t.position = new Vector3(x, 0, 0); return t; }).ToArray();
 
-    // The level: HUD, bus with passengers aboard, a station per waiting count.
+    // The level: bus with passengers aboard, a station per waiting count.
     void MakeLevel(int aboard, params int[] waiting)
     {
         Make<DataManager>();
-        GameObject root = new GameObject();
+        var root = new GameObject();
         root.SetActive(false);
-        GameObject h = (hud = Make<GameHudOld>(root)).gameObject;
+        var h = (hud = Make<GameHudOld>(root)).gameObject;
         h.AddComponent<CameraCycles>().cameraController = cam = Make<VehicleCameraController>(root);
         h.AddComponent<PassengerManagement>();
         texts = (hud.gameStatus = h.AddComponent<NotificationHandler>().gameStatus = Make<GameStatus>(root)).textObjects;
@@ -45,7 +45,7 @@ public class LevelTests : SceneTest
         var doors = bus.AddComponent<DoorStates>();
         doors.rightDoor = doors.leftDoor = bus.transform;
         var view = bus.AddComponent<VehicleViewConfig>();
-        Transform[] v = Points(1, 2, 3);
+        var v = Points(1, 2, 3);
         view.driverView = v[0];
         view.frontView = v[1];
         view.boardingView = v[2];
@@ -96,7 +96,7 @@ public class LevelTests : SceneTest
         Pass(light);
         Engine.Run(1);
         Pass(Status.GREEN);
-        Text reward = texts.statusReward;
+        var reward = texts.statusReward;
         Assert.True(reward.text == text && reward.color.g == (light == Status.GREEN ? 1 : 0));
         Assert.True(face.index == newMood && face.images[newMood].activeSelf && Diamonds == diamonds);
         Assert.True(reward.transform.localScale.x > 1.1f && reward.color.a < 0.9f);
@@ -120,7 +120,7 @@ public class LevelTests : SceneTest
     }
 
     [Theory]
-    [InlineData(GameType.Career, 0, 0, 0, 1, 0)]
+    [InlineData(GameType.Career, 2, 0, 0, 1, 0)]
     [InlineData(GameType.Arcade, 2, 0, 1, 0, 50)]
     [InlineData(GameType.Arcade, 0, 2, 0, 1, 0)]
     public void StationSkipsEmptyLegsAndMovesOn(GameType type, int aboard, int waiting, int spot, int next, int diamonds)
@@ -138,6 +138,7 @@ public class LevelTests : SceneTest
     {
         MakeLevel(0, 0, 0);
         Enter(0, 1);
+        level.currentSpot.SendMessage("OnTriggerEnter", Make<Collider>());
         Assert.False(hud.boarding);
         Enter(1, 1);
         Engine.Run(4.1f);
@@ -189,7 +190,7 @@ public class LevelTests : SceneTest
     {
         var t = Make<MultiCarTruck>();
         t.camV = Make<VehicleCameraController>();
-        GameObject[] g = Objects(10);
+        var g = Objects(10);
         var input = g.Take(4).Select(o => o.AddComponent<VehicleStandardInput>()).ToArray();
         var rb = g.Take(4).Select(o => o.AddComponent<Rigidbody>()).ToArray();
         t.inputVTruck = input[0];
@@ -198,7 +199,7 @@ public class LevelTests : SceneTest
         t.truckRB = rb[0];
         t.trailerRB = rb[1];
         GameObject car1 = t.currentCar1 = (t.car1RB = rb[2]).gameObject, car2 = t.currentCar2 = (t.car2RB = rb[3]).gameObject;
-        TriggerCar trigger = car1.AddComponent<TriggerCar>();
+        var trigger = car1.AddComponent<TriggerCar>();
         car2.AddComponent<TriggerCar>();
         (t.car1pos = g[4].transform).position = Vector3.one;
         t.car2pos = g[5].transform;
@@ -226,7 +227,7 @@ public class LevelTests : SceneTest
     public void NearbyObjectsShowAroundTheActivePlayer()
     {
         var m = Make<DistanceCheckerManager>();
-        GameObject[] p = m.players = Objects(2);
+        var p = m.players = Objects(2);
         p[1].SetActive(false);
         p[1].transform.position = new Vector3(100, 0, 0);
         m.ais = p.Select(x => Make<activateByPlayerDistance>(new GameObject())).ToArray();
@@ -245,7 +246,7 @@ public class LevelTests : SceneTest
     [Fact]
     public void RandomCarLeavesOneCarActive()
     {
-        GameObject[] cars = Objects(3);
+        var cars = Objects(3);
         Make<RandomCarIZI>().cars = cars;
         Engine.Frame();
         Assert.Single(cars, c => c.activeSelf);
@@ -256,7 +257,7 @@ public class LevelTests : SceneTest
     {
         var find = Make<FindComponent>();
         find.collidersList = new List<WheelCollider>();
-        GameObject o = find.gameObject;
+        var o = find.gameObject;
         WheelCollider own = o.AddComponent<WheelCollider>(), a = Make<WheelCollider>(o);
         WheelCollider b = Make<WheelCollider>(a.gameObject), c = Make<WheelCollider>(o);
         find.Refresh();
@@ -266,13 +267,13 @@ public class LevelTests : SceneTest
 
     static Finger Fighter(float damage, float x)
     {
-        GameObject c = new GameObject();
+        var c = new GameObject();
         c.SetActive(false);
         c.AddComponent<Character>().Model = new CharacterModel { CurrentAction = new CharacterAction { Model = new ActionModel { Damage = damage } } };
         var fi = Make<FingerInteraction>(c);
         fi.gameObject.AddComponent<Collider>();
         typeof(FingerInteraction).GetField("m_ShieldGo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fi, new GameObject("Shield"));
-        Finger f = Make<Finger>(fi.gameObject);
+        var f = Make<Finger>(fi.gameObject);
         c.transform.position = new Vector3(x, 0, 0);
         c.SetActive(true);
         return f;
@@ -293,7 +294,7 @@ public class LevelTests : SceneTest
         Engine.Frame();
         Assert.Equal(1, a.transform.localScale.x, 4);
         Assert.True(probe.line.positions[1].x == 43 && probe.line.startColor.Equals(Color.red));
-        Collider hit = b.GetComponentInParent<Collider>();
+        var hit = b.GetComponentInParent<Collider>();
         a.SendMessage("OnTriggerEnter", hit);
         a.SendMessage("OnTriggerEnter", hit);
         var victim = b.GetComponentInParent<Character>();
