@@ -265,14 +265,16 @@ public class LevelTests : SceneTest
         Assert.Equal(new[] { own, a, b, c }, find.collidersList);
     }
 
-    static Finger Fighter(float damage, float x)
+    GameObject shield;
+
+    Finger Fighter(float damage, float x)
     {
         var c = new GameObject();
         c.SetActive(false);
         c.AddComponent<Character>().Model = new CharacterModel { CurrentAction = new CharacterAction { Model = new ActionModel { Damage = damage } } };
         var fi = Make<FingerInteraction>(c);
         fi.gameObject.AddComponent<Collider>();
-        typeof(FingerInteraction).GetField("m_ShieldGo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fi, new GameObject("Shield"));
+        typeof(FingerInteraction).GetField("m_ShieldGo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fi, shield = new GameObject("Shield"));
         var f = Make<Finger>(fi.gameObject);
         c.transform.position = new Vector3(x, 0, 0);
         c.SetActive(true);
@@ -300,7 +302,7 @@ public class LevelTests : SceneTest
         var victim = b.GetComponentInParent<Character>();
         Assert.Equal(90, victim.Health);
         Engine.Run(1.9f);
-        Assert.True(GameObject.Find("Shield").activeSelf);
+        Assert.True(shield.activeSelf);
         Engine.Run(0.2f);
         b.SendMessage("OnTriggerEnter", hit);
         a.SendMessage("OnTriggerEnter", hit);
