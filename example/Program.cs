@@ -117,7 +117,7 @@ static class Program
         Say("music " + SoundManager.Instance.musicEnabled + ", steer position " + DataManager.Instance.persistentObject.steerPosition);
 
         // The level scene replaces the menu scene.
-        UnityEngine.Object.Destroy(menu);
+        menu.SetActive(false);
         GameObject levelScene = new GameObject("Level");
         levelScene.SetActive(false);
         GameStatus status = Add<GameStatus>(levelScene);
@@ -183,6 +183,11 @@ static class Program
             Engine.Run(12f);
             Say("reward \"" + status.textObjects.statusReward.text + "\", diamonds " + DataManager.Instance.persistentObject.diamonds + ", passengers aboard " + bus.GetComponent<BusControls>().boardedPassengers);
         }
-        Say("level 1 completed " + DataManager.Instance.isLevelCompleted(0, 0) + ", level 2 open " + DataManager.Instance.isLevelActive(0, 1) + ", level 3 open " + DataManager.Instance.isLevelActive(0, 2));
+
+        // Back to the menu scene.
+        UnityEngine.Object.Destroy(levelScene);
+        menu.SetActive(true);
+        ui.changeScreen(ScreenName.LevelSelect);
+        Say("back to level select: map " + DataManager.Instance.currentPack + ": " + Levels(select));
     }
 }
