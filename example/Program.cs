@@ -50,11 +50,12 @@ static class Program
         ui.screens = new[] { selectScreen, garage };
         selectScreen.SetActive(false);
         LevelSelect select = Add<LevelSelect>(selectScreen);
+        // The map buttons come first under the screen: its Start clears the first button it finds.
+        select.nextMapButton = Add<Button>(select.gameObject, "Next");
+        select.previousMapButton = Add<Button>(select.gameObject, "Previous");
         select.mapsObject = Child(select.gameObject, "Maps");
         select.levelsObject = Child(select.gameObject, "Levels");
         select.mapsTable = new[] { Child(select.mapsObject, "Map1"), Child(select.mapsObject, "Map2") };
-        select.nextMapButton = Add<Button>(select.gameObject, "Next");
-        select.previousMapButton = Add<Button>(select.gameObject, "Previous");
         select.levelsTable = Add<UIDynamicTable>(select.levelsObject);
         select.levelsTable.number = 4;
         for (int i = 0; i < 4; i++)
@@ -91,6 +92,10 @@ static class Program
         ui.changeScreen(ScreenName.LevelSelect);
         Engine.Run(0.5f);
         Say("map " + DataManager.Instance.currentPack + ": " + Levels(select));
+        Say("open level 1");
+        select.levelsTable.elementsList[0].GetComponent<Button>().onClick.Invoke();
+        Say("current level " + (DataManager.Instance.currentLevel + 1) + ", garage shown: " + garage.activeSelf);
+        ui.changeScreen(ScreenName.LevelSelect);
         select.nextMapButton.onClick.Invoke();
         Say("next map: map " + DataManager.Instance.currentPack + ": " + Levels(select));
         select.previousMapButton.onClick.Invoke();
@@ -98,9 +103,6 @@ static class Program
         Say("try the locked level 2");
         select.levelsTable.elementsList[1].GetComponent<Button>().onClick.Invoke();
         Say("map " + DataManager.Instance.currentPack + ": " + Levels(select));
-        Say("open level 1");
-        select.levelsTable.elementsList[0].GetComponent<Button>().onClick.Invoke();
-        Say("current level " + (DataManager.Instance.currentLevel + 1) + ", garage shown: " + garage.activeSelf);
 
         Say("store rows: " + string.Join(", ", store.buttonsDiamondsTable.elementsList.Select(r => r.GetComponent<ItemButtonStore>()).Select(r => r.currencyLabel.text + " " + r.localPriceLabel.text)));
         Say("take the free video");
@@ -167,9 +169,12 @@ static class Program
         hud.gameObject.AddComponent<CameraCycles>().cameraController = cameraController;
         hud.gameObject.AddComponent<NotificationHandler>().gameStatus = status;
         hud.gameObject.AddComponent<PassengerManagement>();
+        GameController game = Add<GameController>(levelScene);
+        game.steerControls = new[] { Child(game.gameObject, "SteerControls0"), Child(game.gameObject, "SteerControls1") };
         levelScene.SetActive(true);
         Engine.Frame();
         Say("level " + (DataManager.Instance.currentLevel + 1) + ": camera follows " + cameraController.target.name);
+        Say("steer controls shown: " + string.Join(", ", game.steerControls.Where(c => c.activeSelf).Select(c => c.name)));
 
         Say("the bus passes the green light");
         light.SendMessage("OnTriggerEnter", busCollider);

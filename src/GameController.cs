@@ -7,6 +7,11 @@ public class GameController : CustomUnitySingleton<GameController>
     /// </summary>
     public GameObject[] steerControls;
 
+    void Start()
+    {
+        mUpdate();
+    }
+
     public void mUpdate()
     {
         Utils.SetActive(steerControls, true, DataManager.Instance.persistentObject.steerPosition);

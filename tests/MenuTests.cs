@@ -202,6 +202,8 @@ public class MenuTests : SceneTest
         settings.positionToggles[1].isOn = true;
         GameController game = Make<GameController>();
         game.steerControls = new[] { new GameObject(), new GameObject() };
+        Engine.Frame();
+        Assert.Equal("-+", Marks(game.steerControls.Select(c => c.activeSelf)));
         settings.positionToggles[0].isOn = true;
         settings.positionToggles[2].isOn = false;
         Assert.True(SoundManager.Instance.musicEnabled && !SoundManager.Instance.soundEnabled);
