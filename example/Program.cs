@@ -194,5 +194,9 @@ static class Program
         menu.SetActive(true);
         ui.changeScreen(ScreenName.LevelSelect);
         Say("back to level select: map " + DataManager.Instance.currentPack + ": " + Levels(select));
+
+        // The player closes the game; its state is saved for the next launch.
+        Engine.Quit();
+        Say("saved: " + PlayerPrefs.GetString("persistentObject"));
     }
 }

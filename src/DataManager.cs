@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// The player's saved state.
@@ -24,6 +25,37 @@ public class PersistentObject
 public class BaseDataManager : CustomUnitySingletonPersistent<BaseDataManager>
 {
     public PersistentObject persistentObject = new PersistentObject();
+
+    /// <summary>
+    /// The state saved by an earlier launch, if any, replaces the new one.
+    /// </summary>
+    protected override void Awake()
+    {
+        base.Awake();
+
+        string saved = PlayerPrefs.GetString("persistentObject");
+        if (saved != "")
+        {
+            persistentObject = JsonUtility.FromJson<PersistentObject>(saved);
+            persistentObject.isFirstSession = false;
+        }
+    }
+
+    void OnApplicationPause(bool paused)
+    {
+        if (paused)
+            save();
+    }
+
+    void OnApplicationQuit()
+    {
+        save();
+    }
+
+    void save()
+    {
+        PlayerPrefs.SetString("persistentObject", JsonUtility.ToJson(persistentObject));
+    }
 }
 
 /// <summary>

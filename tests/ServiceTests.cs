@@ -150,6 +150,28 @@ public class ServiceTests : SceneTest
     }
 
     [Fact]
+    public void SavedStateIsKeptFromOneLaunchToTheNext()
+    {
+        MobileManager mobile = Mobile();
+        DataManager.Instance.persistentObject.diamonds = 250;
+        DataManager.Instance.completeLevel(0, 0);
+        for (int i = 0; i < 5; i++) mobile.rateThisApp();
+        MNPopup.Current.Answer(MNDialogResult.RATED);
+        Engine.Quit();
+        Engine.Clear();
+        MNPopup.Current = null;
+
+        mobile = Mobile();
+        PersistentObject state = DataManager.Instance.persistentObject;
+        Assert.Equal(250, state.diamonds);
+        Assert.True(DataManager.Instance.isLevelCompleted(0, 0));
+        Assert.True(state.hasRatedApp);
+        Assert.False(state.isFirstSession);
+        for (int i = 0; i < 6; i++) mobile.rateThisApp();
+        Assert.Null(MNPopup.Current);
+    }
+
+    [Fact]
     public void RateMePromptShowsOnSecondLaunchOnly()
     {
         int[] shown = new int[3];

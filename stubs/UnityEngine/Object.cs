@@ -146,7 +146,7 @@ namespace UnityEngine
         {
             Time.deltaTime = deltaTime;
             inFrame = true;
-            MonoBehaviour[] live = GameObject.all.ToArray().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => m.live).ToArray();
+            MonoBehaviour[] live = Live();
             foreach (MonoBehaviour m in live)
                 if (m.live && !m.started) { m.started = true; Send(m, "Start"); }
             foreach (MonoBehaviour m in live)
@@ -164,6 +164,23 @@ namespace UnityEngine
         public static void Run(float seconds, float deltaTime = 1f / 60f)
         {
             for (float t = 0; t < seconds; t += deltaTime) Frame(deltaTime);
+        }
+
+        /// <summary>Tells every live script the app goes to the background (true) or returns (false).</summary>
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour m in Live()) Send(m, "OnApplicationPause", paused);
+        }
+
+        /// <summary>Tells every live script the app closes.</summary>
+        public static void Quit()
+        {
+            foreach (MonoBehaviour m in Live()) Send(m, "OnApplicationQuit");
+        }
+
+        static MonoBehaviour[] Live()
+        {
+            return GameObject.all.ToArray().SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => m.live).ToArray();
         }
 
         public static void Clear()

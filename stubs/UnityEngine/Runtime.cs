@@ -25,7 +25,10 @@ namespace UnityEngine
         static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
         public static int GetInt(string key, int defaultValue = 0) { int v; return ints.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { ints[key] = value; }
-        public static void DeleteAll() { ints.Clear(); }
+        static readonly Dictionary<string, string> strings = new Dictionary<string, string>();
+        public static string GetString(string key, string defaultValue = "") { string v; return strings.TryGetValue(key, out v) ? v : defaultValue; }
+        public static void SetString(string key, string value) { strings[key] = value; }
+        public static void DeleteAll() { ints.Clear(); strings.Clear(); }
     }
 
     /// <summary>This is the player, not the editor.</summary>
@@ -104,6 +107,7 @@ namespace UnityEngine
     public static class JsonUtility
     {
         public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, new JsonSerializerOptions { IncludeFields = true }); }
+        public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), new JsonSerializerOptions { IncludeFields = true }); }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
