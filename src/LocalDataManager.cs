@@ -67,7 +67,7 @@ public class LocalDataManager : CustomUnitySingletonPersistent<LocalDataManager>
 
     public void getLocalData(Action onLoaded)
     {
-        if (localData != null && onLoaded != null)
+        if (localData != null)
             onLoaded();
     }
 }

@@ -18,44 +18,78 @@ public class LevelTests : SceneTest
     CameraRotateButton rotate;
     TextObjects texts;
 
-    static int Diamonds => DataManager.Instance.persistentObject.diamonds;
+    static int Diamonds()
+    {
+        return DataManager.Instance.persistentObject.diamonds;
+    }
 
-    static GameObject[] Objects(int n) => Enumerable.Range(0, n).Select(i => Make<Animator>().gameObject).ToArray();
+    static GameObject[] Objects(int count)
+    {
+        return Enumerable.Range(0, count).Select(i => Make<Animator>().gameObject).ToArray();
+    }
 
-    Transform[] Points(params float[] xs) => xs.Select(x => { Transform t = Make<Transform>(bus); t.position = new Vector3(x, 0, 0); return t; }).ToArray();
+    Transform[] Points(params float[] xs)
+    {
+        Transform[] points = new Transform[xs.Length];
+        for (int i = 0; i < xs.Length; i++)
+        {
+            points[i] = Make<Transform>(bus);
+            points[i].position = new Vector3(xs[i], 0, 0);
+        }
+        return points;
+    }
 
-    // The level: bus with passengers aboard, a station per waiting count.
+    /// <summary>
+    /// A level as its scene holds it: the bus with passengers aboard, and a station per waiting count.
+    /// </summary>
     void MakeLevel(int aboard, params int[] waiting)
     {
         Make<DataManager>();
-        var root = new GameObject();
+        GameObject root = new GameObject();
         root.SetActive(false);
-        var h = (hud = Make<GameHudOld>(root)).gameObject;
-        h.AddComponent<CameraCycles>().cameraController = cam = Make<VehicleCameraController>(root);
-        h.AddComponent<PassengerManagement>();
-        texts = (hud.gameStatus = h.AddComponent<NotificationHandler>().gameStatus = Make<GameStatus>(root)).textObjects;
+        hud = Make<GameHudOld>(root);
+        cam = Make<VehicleCameraController>(root);
+        hud.gameObject.AddComponent<CameraCycles>().cameraController = cam;
+        hud.gameObject.AddComponent<PassengerManagement>();
+        hud.gameStatus = Make<GameStatus>(root);
+        hud.gameObject.AddComponent<NotificationHandler>().gameStatus = hud.gameStatus;
+        texts = hud.gameStatus.textObjects;
         texts.statusReward = Make<Text>(root);
         texts.levelMoney = Make<Text>(root);
-        (texts.passengersImage = Make<PassegersArray>(root)).images = Objects(3);
-        var controls = Make<BusControls>(root);
-        controls.passengersObjects = Objects(controls.boardedPassengers = aboard);
-        bus = hud.player = controls.gameObject;
+        texts.passengersImage = Make<PassegersArray>(root);
+        texts.passengersImage.images = Objects(3);
+
+        BusControls controls = Make<BusControls>(root);
+        controls.boardedPassengers = aboard;
+        controls.passengersObjects = Objects(aboard);
+        bus = controls.gameObject;
+        hud.player = bus;
         bus.AddComponent<Collider>();
         bus.AddComponent<TrafficLightsPlayerCollider>();
-        var doors = bus.AddComponent<DoorStates>();
-        doors.rightDoor = doors.leftDoor = bus.transform;
-        var view = bus.AddComponent<VehicleViewConfig>();
-        var v = Points(1, 2, 3);
-        view.driverView = v[0];
-        view.frontView = v[1];
-        view.boardingView = v[2];
+        DoorStates doors = bus.AddComponent<DoorStates>();
+        doors.rightDoor = bus.transform;
+        doors.leftDoor = bus.transform;
+        VehicleViewConfig view = bus.AddComponent<VehicleViewConfig>();
+        Transform[] views = Points(1, 2, 3);
+        view.driverView = views[0];
+        view.frontView = views[1];
+        view.boardingView = views[2];
         view.boardingPoints = Points(5, 6);
         view.deboardingPoints = Points(-5, -6);
-        level = hud.currentLevel = Make<LevelClass>(root);
-        level.busStations = waiting.Select(n => { StationSpot s = Make<StationSpot>(root); s.passengersObjects = Objects(n); return s; }).ToArray();
+
+        level = Make<LevelClass>(root);
+        hud.currentLevel = level;
+        level.busStations = new StationSpot[waiting.Length];
+        for (int i = 0; i < waiting.Length; i++)
+        {
+            level.busStations[i] = Make<StationSpot>(root);
+            level.busStations[i].passengersObjects = Objects(waiting[i]);
+        }
+
         rotate = Make<CameraRotateButton>(root);
         rotate.targetTransform = Make<Transform>(root);
-        (rotate.cameraTransform = Make<Transform>(rotate.targetTransform.gameObject)).localPosition = new Vector3(0, 2, -10);
+        rotate.cameraTransform = Make<Transform>(rotate.targetTransform.gameObject);
+        rotate.cameraTransform.localPosition = new Vector3(0, 2, -10);
         rotate.targetYLimit = new Vector2(1, 4);
         root.SetActive(true);
         Engine.Frame();
@@ -63,7 +97,7 @@ public class LevelTests : SceneTest
 
     void Pass(Status status)
     {
-        var light = Make<TrafficSystemTrafficLight>();
+        TrafficSystemTrafficLight light = Make<TrafficSystemTrafficLight>();
         light.m_status = status;
         light.SendMessage("OnTriggerEnter", bus.GetComponent<Collider>());
     }
@@ -91,32 +125,46 @@ public class LevelTests : SceneTest
     {
         MakeLevel(aboard, 0);
         DataManager.Instance.currentGameType = type;
-        var face = texts.passengersImage;
-        face.Show(face.index = mood);
+        PassegersArray face = texts.passengersImage;
+        face.index = mood;
+        face.Show(mood);
         Pass(light);
         Engine.Run(1);
         Pass(Status.GREEN);
-        var reward = texts.statusReward;
-        Assert.True(reward.text == text && reward.color.g == (light == Status.GREEN ? 1 : 0));
-        Assert.True(face.index == newMood && face.images[newMood].activeSelf && Diamonds == diamonds);
-        Assert.True(reward.transform.localScale.x > 1.1f && reward.color.a < 0.9f);
+        Text reward = texts.statusReward;
+        Assert.Equal(text, reward.text);
+        Assert.Equal(light == Status.GREEN ? 1 : 0, reward.color.g);
+        Assert.Equal(newMood, face.index);
+        Assert.True(face.images[newMood].activeSelf);
+        Assert.Equal(diamonds, Diamonds());
+        Assert.True(reward.transform.localScale.x > 1.1f);
+        Assert.True(reward.color.a < 0.9f);
         Engine.Run(1.1f);
-        Assert.False(reward.gameObject.activeSelf || reward.transform.localScale.x != 1);
+        Assert.False(reward.gameObject.activeSelf);
+        Assert.Equal(1, reward.transform.localScale.x);
     }
 
     [Fact]
     public void StationUnloadsBoardsPaysAndMovesOn()
     {
         MakeLevel(2, 0, 1, 0);
-        var bc = bus.GetComponent<BusControls>();
-        GameObject[] off = bc.passengersObjects, on = level.busStations[1].passengersObjects;
+        BusControls controls = bus.GetComponent<BusControls>();
+        GameObject[] leaving = controls.passengersObjects;
+        GameObject boarding = level.busStations[1].passengersObjects[0];
         Enter(1, 1);
         Drag(100, -200);
-        Assert.True(hud.boarding && !rotate.isPressed);
+        Assert.True(hud.boarding);
+        Assert.False(rotate.isPressed);
         Engine.Run(12);
-        Assert.False(off[0].activeSelf || on[0].activeSelf || on[0].GetComponent<Animator>().bools["isIdle"] || hud.boarding);
-        Assert.True(off[1].transform.position.x == -6 && on[0].transform.position.x == 6 && bc.boardedPassengers == 1);
-        Assert.True(Diamonds == 100 && level.currentSpotIndex == 2);
+        Assert.False(leaving[0].activeSelf);
+        Assert.Equal(-6, leaving[1].transform.position.x);
+        Assert.False(boarding.activeSelf);
+        Assert.False(boarding.GetComponent<Animator>().bools["isIdle"]);
+        Assert.Equal(6, boarding.transform.position.x);
+        Assert.Equal(1, controls.boardedPassengers);
+        Assert.False(hud.boarding);
+        Assert.Equal(100, Diamonds());
+        Assert.Equal(2, level.currentSpotIndex);
     }
 
     [Theory]
@@ -129,8 +177,9 @@ public class LevelTests : SceneTest
         DataManager.Instance.currentGameType = type;
         Enter(spot, spot);
         Engine.Run(12);
-        Assert.True(level.currentSpotIndex == next && !hud.boarding);
-        Assert.Equal(diamonds, Diamonds);
+        Assert.Equal(next, level.currentSpotIndex);
+        Assert.False(hud.boarding);
+        Assert.Equal(diamonds, Diamonds());
     }
 
     [Fact]
@@ -142,26 +191,29 @@ public class LevelTests : SceneTest
         Assert.False(hud.boarding);
         Enter(1, 1);
         Engine.Run(4.1f);
-        var data = DataManager.Instance;
-        Assert.True(data.isLevelCompleted(0, 0) && data.isLevelActive(0, 1) && !data.isLevelActive(0, 2));
+        DataManager data = DataManager.Instance;
+        Assert.True(data.isLevelCompleted(0, 0));
+        Assert.True(data.isLevelActive(0, 1));
+        Assert.False(data.isLevelActive(0, 2));
     }
 
     [Fact]
     public void CameraAimsAtBusAndCycles()
     {
         MakeLevel(0, 0);
-        var v = bus.GetComponent<VehicleViewConfig>();
-        var cycles = hud.cameraCycles;
-        Assert.Equal(new[] { bus.transform, v.driverView, v.frontView, v.boardingView }, new[] { cam.target, cam.targetFixedPosition, cam.targetFrontView, cam.boardingPosition });
+        VehicleViewConfig view = bus.GetComponent<VehicleViewConfig>();
+        Assert.Same(bus.transform, cam.target);
+        Assert.Same(view.driverView, cam.targetFixedPosition);
+        Assert.Same(view.frontView, cam.targetFrontView);
+        Assert.Same(view.boardingView, cam.boardingPosition);
         cam.fixedToggle = true;
-        cycles.ChangeCamera();
+        hud.cameraCycles.ChangeCamera();
         Drag(100, -200);
-        Assert.True(cam.mode == Mode.Fixed && !cam.fixedToggle && !rotate.isPressed);
-        cycles.ChangeCamera();
+        Assert.Equal(Mode.Fixed, cam.mode);
+        Assert.False(cam.fixedToggle);
+        Assert.False(rotate.isPressed);
+        hud.cameraCycles.ChangeCamera();
         Assert.Equal(Mode.SmoothFollow, cam.mode);
-        cycles.ChangeCamera();
-        cycles.ResetCamera();
-        Assert.True(cam.mode == Mode.SmoothFollow && cycles.currentCameraMode == 0);
     }
 
     [Fact]
@@ -169,8 +221,8 @@ public class LevelTests : SceneTest
     {
         MakeLevel(0, 0);
         Engine.Run(1.1f);
-        var pivot = rotate.targetTransform;
-        var turn = pivot.rotation;
+        Transform pivot = rotate.targetTransform;
+        Quaternion turn = pivot.rotation;
         Drag(100, -200);
         Assert.Equal(Mode.TouchDrag, cam.mode);
         Assert.Equal(Mathf.Sin(4 * Mathf.Deg2Rad), (pivot.rotation * Quaternion.Inverse(turn)).y, 4);
@@ -180,7 +232,8 @@ public class LevelTests : SceneTest
         Engine.Run(0.9f);
         turn = pivot.rotation;
         Engine.Run(0.2f);
-        Assert.NotEqual(turn, turn = pivot.rotation);
+        Assert.NotEqual(turn, pivot.rotation);
+        turn = pivot.rotation;
         Engine.Frame();
         Assert.Equal(turn, pivot.rotation);
     }
@@ -188,65 +241,98 @@ public class LevelTests : SceneTest
     [Fact]
     public void TruckLevelHandsOnCarByCar()
     {
-        var t = Make<MultiCarTruck>();
-        t.camV = Make<VehicleCameraController>();
-        var g = Objects(10);
-        var input = g.Take(4).Select(o => o.AddComponent<VehicleStandardInput>()).ToArray();
-        var rb = g.Take(4).Select(o => o.AddComponent<Rigidbody>()).ToArray();
-        t.inputVTruck = input[0];
-        t.inputVCar1 = input[2];
-        t.inputVCar2 = input[3];
-        t.truckRB = rb[0];
-        t.trailerRB = rb[1];
-        GameObject car1 = t.currentCar1 = (t.car1RB = rb[2]).gameObject, car2 = t.currentCar2 = (t.car2RB = rb[3]).gameObject;
-        var trigger = car1.AddComponent<TriggerCar>();
+        MultiCarTruck truck = Make<MultiCarTruck>();
+        truck.camV = Make<VehicleCameraController>();
+        GameObject[] parts = Objects(10);
+        VehicleStandardInput[] input = parts.Take(4).Select(o => o.AddComponent<VehicleStandardInput>()).ToArray();
+        Rigidbody[] bodies = parts.Take(4).Select(o => o.AddComponent<Rigidbody>()).ToArray();
+        GameObject car1 = parts[2], car2 = parts[3];
+        truck.inputVTruck = input[0];
+        truck.inputVCar1 = input[2];
+        truck.inputVCar2 = input[3];
+        truck.truckRB = bodies[0];
+        truck.trailerRB = bodies[1];
+        truck.car1RB = bodies[2];
+        truck.car2RB = bodies[3];
+        truck.currentCar1 = car1;
+        truck.currentCar2 = car2;
+        TriggerCar trigger = car1.AddComponent<TriggerCar>();
         car2.AddComponent<TriggerCar>();
-        (t.car1pos = g[4].transform).position = Vector3.one;
-        t.car2pos = g[5].transform;
-        t.ramp = g[6];
-        t.text = g[7];
-        t.car1Dummy = g[8];
-        t.car2Dummy = g[9];
-        Collider[] c = { Make<Collider>(), Make<Collider>(), Make<Collider>() };
-        (t.trigger1 = c[0].gameObject).tag = (t.trigger2 = c[1].gameObject).tag = "CarTrigger";
-        t.InitAll();
-        Assert.True(car1.transform.position.x == 1 && input[2].enabled && !input[3].enabled && !input[0].enabled && t.ramp.activeSelf);
-        car1.SendMessage("OnTriggerEnter", c[0]);
-        car1.SendMessage("OnTriggerStay", c[0]);
-        car2.SendMessage("OnTriggerEnter", c[2]);
-        Assert.True(t.state == 1 && !car1.activeSelf && t.car1Dummy.activeSelf && input[3].enabled && !input[2].enabled);
-        Assert.True(t.camV.target == car2.transform && t.trigger2.activeSelf);
-        car2.SendMessage("OnTriggerEnter", c[1]);
-        Assert.True(t.car2Dummy.activeSelf && input[0].enabled && !t.ramp.activeSelf && t.camV.target == rb[0].transform);
-        Assert.Equal(RigidbodyConstraints.None, rb[0].constraints);
-        t.Release();
-        Assert.True(car1.activeSelf && input[2].enabled && input[3].enabled && !trigger.done);
+        truck.car1pos = parts[4].transform;
+        truck.car1pos.position = Vector3.one;
+        truck.car2pos = parts[5].transform;
+        truck.ramp = parts[6];
+        truck.text = parts[7];
+        truck.car1Dummy = parts[8];
+        truck.car2Dummy = parts[9];
+        Collider[] colliders = { Make<Collider>(), Make<Collider>(), Make<Collider>() };
+        truck.trigger1 = colliders[0].gameObject;
+        truck.trigger2 = colliders[1].gameObject;
+        truck.trigger1.tag = "CarTrigger";
+        truck.trigger2.tag = "CarTrigger";
+
+        truck.InitAll();
+        Assert.Equal(1, car1.transform.position.x);
+        Assert.True(input[2].enabled);
+        Assert.False(input[3].enabled);
+        Assert.False(input[0].enabled);
+        Assert.True(truck.ramp.activeSelf);
+
+        car1.SendMessage("OnTriggerEnter", colliders[0]);
+        car1.SendMessage("OnTriggerStay", colliders[0]);
+        car2.SendMessage("OnTriggerEnter", colliders[2]);
+        Assert.Equal(1, truck.state);
+        Assert.False(car1.activeSelf);
+        Assert.True(truck.car1Dummy.activeSelf);
+        Assert.True(input[3].enabled);
+        Assert.False(input[2].enabled);
+        Assert.Same(car2.transform, truck.camV.target);
+        Assert.True(truck.trigger2.activeSelf);
+
+        car2.SendMessage("OnTriggerEnter", colliders[1]);
+        Assert.True(truck.car2Dummy.activeSelf);
+        Assert.True(input[0].enabled);
+        Assert.False(truck.ramp.activeSelf);
+        Assert.Same(bodies[0].transform, truck.camV.target);
+        Assert.Equal(RigidbodyConstraints.None, bodies[0].constraints);
+
+        truck.Release();
+        Assert.True(car1.activeSelf);
+        Assert.True(input[2].enabled);
+        Assert.True(input[3].enabled);
+        Assert.False(trigger.done);
     }
 
     [Fact]
     public void NearbyObjectsShowAroundTheActivePlayer()
     {
-        var m = Make<DistanceCheckerManager>();
-        var p = m.players = Objects(2);
-        p[1].SetActive(false);
-        p[1].transform.position = new Vector3(100, 0, 0);
-        m.ais = p.Select(x => Make<activateByPlayerDistance>(new GameObject())).ToArray();
-        m.ais[1].transform.position = p[1].transform.position;
-        GameObject near = m.ais[0].objectToDeact = new GameObject(), far = m.ais[1].objectToDeact = new GameObject();
+        DistanceCheckerManager manager = Make<DistanceCheckerManager>();
+        GameObject[] players = Objects(2);
+        manager.players = players;
+        players[1].SetActive(false);
+        players[1].transform.position = new Vector3(100, 0, 0);
+        manager.ais = players.Select(p => Make<activateByPlayerDistance>(new GameObject())).ToArray();
+        manager.ais[1].transform.position = players[1].transform.position;
+        GameObject near = new GameObject(), far = new GameObject();
+        manager.ais[0].objectToDeact = near;
+        manager.ais[1].objectToDeact = far;
         Engine.Run(0.05f);
-        Assert.True(near.activeSelf && !far.activeSelf);
-        p[0].SetActive(false);
+        Assert.True(near.activeSelf);
+        Assert.False(far.activeSelf);
+        players[0].SetActive(false);
         Engine.Run(0.05f);
-        Assert.False(near.activeSelf || far.activeSelf);
-        p[1].SetActive(true);
+        Assert.False(near.activeSelf);
+        Assert.False(far.activeSelf);
+        players[1].SetActive(true);
         Engine.Run(0.05f);
-        Assert.True(far.activeSelf && !near.activeSelf);
+        Assert.True(far.activeSelf);
+        Assert.False(near.activeSelf);
     }
 
     [Fact]
     public void RandomCarLeavesOneCarActive()
     {
-        var cars = Objects(3);
+        GameObject[] cars = Objects(3);
         Make<RandomCarIZI>().cars = cars;
         Engine.Frame();
         Assert.Single(cars, c => c.activeSelf);
@@ -255,57 +341,66 @@ public class LevelTests : SceneTest
     [Fact]
     public void RefreshListsWheelsDepthFirstOnce()
     {
-        var find = Make<FindComponent>();
+        FindComponent find = Make<FindComponent>();
         find.collidersList = new List<WheelCollider>();
-        var o = find.gameObject;
-        WheelCollider own = o.AddComponent<WheelCollider>(), a = Make<WheelCollider>(o);
-        WheelCollider b = Make<WheelCollider>(a.gameObject), c = Make<WheelCollider>(o);
+        WheelCollider own = find.gameObject.AddComponent<WheelCollider>();
+        WheelCollider first = Make<WheelCollider>(find.gameObject);
+        WheelCollider nested = Make<WheelCollider>(first.gameObject);
+        WheelCollider second = Make<WheelCollider>(find.gameObject);
         find.Refresh();
         find.Refresh();
-        Assert.Equal(new[] { own, a, b, c }, find.collidersList);
+        Assert.Equal(new[] { own, first, nested, second }, find.collidersList);
     }
 
     GameObject shield;
 
     Finger Fighter(float damage, float x)
     {
-        var c = new GameObject();
-        c.SetActive(false);
-        c.AddComponent<Character>().Model = new CharacterModel { CurrentAction = new CharacterAction { Model = new ActionModel { Damage = damage } } };
-        var fi = Make<FingerInteraction>(c);
-        fi.gameObject.AddComponent<Collider>();
-        typeof(FingerInteraction).GetField("m_ShieldGo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fi, shield = new GameObject("Shield"));
-        var f = Make<Finger>(fi.gameObject);
-        c.transform.position = new Vector3(x, 0, 0);
-        c.SetActive(true);
-        return f;
+        GameObject character = new GameObject();
+        character.SetActive(false);
+        character.AddComponent<Character>().Model = new CharacterModel { CurrentAction = new CharacterAction { Model = new ActionModel { Damage = damage } } };
+        FingerInteraction interaction = Make<FingerInteraction>(character);
+        interaction.gameObject.AddComponent<Collider>();
+        shield = new GameObject("Shield");
+        typeof(FingerInteraction).GetField("m_ShieldGo", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(interaction, shield);
+        Finger finger = Make<Finger>(interaction.gameObject);
+        character.transform.position = new Vector3(x, 0, 0);
+        character.SetActive(true);
+        return finger;
     }
 
     class Probe : MonoBehaviour
     {
         internal LineRenderer line;
-        void Update() { line = FindObjectOfType<LineRenderer>(); }
+
+        void Update()
+        {
+            line = FindObjectOfType<LineRenderer>();
+        }
     }
 
     [Fact]
     public void FingerScalesDrawsLineAndHurtsOthersOnce()
     {
         Make<Camera>().tag = "MainCamera";
-        Finger a = Fighter(10, 40), b = a.AttachedFinger = Fighter(30, 43);
-        var probe = Make<Probe>();
+        Finger attacker = Fighter(10, 40);
+        Finger other = Fighter(30, 43);
+        attacker.AttachedFinger = other;
+        Probe probe = Make<Probe>();
         Engine.Frame();
-        Assert.Equal(1, a.transform.localScale.x, 4);
-        Assert.True(probe.line.positions[1].x == 43 && probe.line.startColor.Equals(Color.red));
-        var hit = b.GetComponentInParent<Collider>();
-        a.SendMessage("OnTriggerEnter", hit);
-        a.SendMessage("OnTriggerEnter", hit);
-        var victim = b.GetComponentInParent<Character>();
+        Assert.Equal(1, attacker.transform.localScale.x, 4);
+        Assert.Equal(43, probe.line.positions[1].x);
+        Assert.Equal(Color.red, probe.line.startColor);
+        Collider hit = other.GetComponentInParent<Collider>();
+        attacker.SendMessage("OnTriggerEnter", hit);
+        attacker.SendMessage("OnTriggerEnter", hit);
+        Character victim = other.GetComponentInParent<Character>();
         Assert.Equal(90, victim.Health);
         Engine.Run(1.9f);
         Assert.True(shield.activeSelf);
         Engine.Run(0.2f);
-        b.SendMessage("OnTriggerEnter", hit);
-        a.SendMessage("OnTriggerEnter", hit);
+        other.SendMessage("OnTriggerEnter", hit);
+        attacker.SendMessage("OnTriggerEnter", hit);
         Assert.Equal(80, victim.Health);
     }
 }

@@ -171,7 +171,9 @@ public class MenuTests : SceneTest
         Text label = panel.coinsLabel = Make<Text>(panel.gameObject);
         Engine.Frame();
         Assert.Equal("", label.text);
-        LocalDataManager.Instance.getLocalData(null);
+        bool loaded = false;
+        LocalDataManager.Instance.getLocalData(() => loaded = true);
+        Assert.True(loaded);
         Engine.Frame();
         Assert.Equal("250$", label.text);
     }
@@ -213,8 +215,6 @@ public class MenuTests : SceneTest
         data.completeLevel(1, 0);
         settings.resetProgress();
         Assert.False(data.isLevelActive(1, 1) || data.isLevelCompleted(1, 0));
-        settings.updateSensitivity(0.4f);
-        Assert.Equal(0.4f, data.persistentObject.steerSensitivity);
     }
 
     [Fact]

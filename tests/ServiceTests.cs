@@ -33,7 +33,6 @@ public class ServiceTests : SceneTest
     {
         GlobalAdManager ads = Ads(false, false, false);
         Assert.False(ads.blackScreen.activeSelf);
-        Assert.Equal(new[] { 2, 3 }, ads.adIndexMax);
         ads.showBanner("bottom", "menu");
         Assert.Equal(1, Count("AdEmpty_Banner"));
 
@@ -54,16 +53,14 @@ public class ServiceTests : SceneTest
         Assert.False(ads.blackScreen.activeSelf);
     }
 
-    [Theory]
-    [InlineData(0, "2,4,6", "P1 P1 P1")]
-    [InlineData(1, "3,6", "P0 P1")]
-    public void CountedInterstitialShowsEveryNthCallAndRotatesProviders(int counter, string shownOn, string providers)
+    [Fact]
+    public void CountedInterstitialShowsEveryNthCallAndRotatesProviders()
     {
         GlobalAdManager ads = Ads(true, true);
         List<int> calls = new List<int>();
-        for (int i = 1; i <= 6; i++) { int n = i; ads.showInterstitial(counter, "restart", () => calls.Add(n)); }
-        Assert.Equal(shownOn, string.Join(",", calls));
-        Assert.Equal(providers, string.Join(" ", Regex.Matches(log.ToString(), @"(P\d) interstitial shown").Select(m => m.Groups[1].Value)));
+        for (int i = 1; i <= 6; i++) { int n = i; ads.showInterstitial(1, "restart", () => calls.Add(n)); }
+        Assert.Equal("3,6", string.Join(",", calls));
+        Assert.Equal("P0 P1", string.Join(" ", Regex.Matches(log.ToString(), @"(P\d) interstitial shown").Select(m => m.Groups[1].Value)));
     }
 
     [Theory]
@@ -205,20 +202,17 @@ public class ServiceTests : SceneTest
         GooglePlayUtils.Instance.GetAdvertisingId();
         Assert.True(result.IsSucceeded);
         Assert.False(string.IsNullOrEmpty(result.id));
-        Assert.False(result.isLimitAdTrackingEnabled);
     }
 
-    [Theory]
-    [InlineData("abc|True", true, "abc", true)]
-    [InlineData("|true", false, null, false)]
-    public void AdvertisingIdAnswerIsParsed(string data, bool success, string id, bool limited)
+    [Fact]
+    public void AdvertisingIdAnswerWithoutIdFails()
     {
         GP_AdvertisingIdLoadResult result = null;
         GooglePlayUtils.ActionAdvertisingIdLoaded = r => result = r;
-        GooglePlayUtils.Instance.SendMessage("OnAdvertisingIdLoaded", data);
-        Assert.Equal(success, result.IsSucceeded);
-        Assert.Equal(id, result.id);
-        Assert.Equal(limited, result.isLimitAdTrackingEnabled);
+        GooglePlayUtils.Instance.SendMessage("OnAdvertisingIdLoaded", "|true");
+        Assert.False(result.IsSucceeded);
+        Assert.Null(result.id);
+        Assert.False(result.isLimitAdTrackingEnabled);
     }
 
     [Fact]

@@ -7,7 +7,6 @@ using UnityEngine;
 
 public class UM_InAppProduct
 {
-    public string id;
     public string LocalizedPrice = "";
     public float ActualPrice;
     public string CurrencyCode = "";
@@ -19,7 +18,7 @@ public class UM_InAppPurchaseManager : SA_Singleton<UM_InAppPurchaseManager>
 
     public UM_InAppProduct GetProductById(string id)
     {
-        return new UM_InAppProduct { id = id };
+        return new UM_InAppProduct();
     }
 
     public void Purchase(string productId, Action<bool> onResult)

@@ -161,9 +161,9 @@ namespace UnityEngine
         }
 
         /// <summary>Runs frames for the given seconds of game time.</summary>
-        public static void Run(float seconds, float deltaTime = 1f / 60f)
+        public static void Run(float seconds)
         {
-            for (float t = 0; t < seconds; t += deltaTime) Frame(deltaTime);
+            for (float t = 0; t < seconds; t += 1f / 60f) Frame();
         }
 
         /// <summary>Tells every live script the app goes to the background (true) or returns (false).</summary>
