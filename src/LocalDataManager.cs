@@ -41,8 +41,12 @@ public class LocalData
 /// </summary>
 public class LocalDataManager : CustomUnitySingletonPersistent<LocalDataManager>
 {
-    internal bool isDataLoaded;
     private LocalData data;
+
+    internal bool isDataLoaded
+    {
+        get { return data != null; }
+    }
 
     /// <summary>
     /// Loads the settings on first use.
@@ -52,10 +56,7 @@ public class LocalDataManager : CustomUnitySingletonPersistent<LocalDataManager>
         get
         {
             if (!isDataLoaded)
-            {
                 data = JsonUtility.FromJson<LocalData>(Resources.Load<TextAsset>("localData").text);
-                isDataLoaded = true;
-            }
             return data;
         }
     }

@@ -23,9 +23,9 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
+        static readonly Dictionary<string, string> strings = new Dictionary<string, string>();
         public static int GetInt(string key, int defaultValue = 0) { int v; return ints.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetInt(string key, int value) { ints[key] = value; }
-        static readonly Dictionary<string, string> strings = new Dictionary<string, string>();
         public static string GetString(string key, string defaultValue = "") { string v; return strings.TryGetValue(key, out v) ? v : defaultValue; }
         public static void SetString(string key, string value) { strings[key] = value; }
         public static void DeleteAll() { ints.Clear(); strings.Clear(); }
@@ -106,8 +106,10 @@ namespace UnityEngine
 
     public static class JsonUtility
     {
-        public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, new JsonSerializerOptions { IncludeFields = true }); }
-        public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), new JsonSerializerOptions { IncludeFields = true }); }
+        // Public fields are what Unity serializes.
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+        public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
+        public static string ToJson(object obj) { return JsonSerializer.Serialize(obj, obj.GetType(), options); }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
