@@ -37,6 +37,11 @@ public class DistanceCheckerManager : MonoBehaviour
                 }
             }
         }
+
+        // An ai that switched off its own object gets no Update of its own, so it is checked here.
+        foreach (activateByPlayerDistance a in ais)
+            if (!a.gameObject.activeInHierarchy)
+                a.Check();
     }
 
     void TryToAssign()

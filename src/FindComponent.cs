@@ -16,7 +16,8 @@ public class FindComponent : MonoBehaviour {
 	void FindObjects () {
         collidersList.Clear();
         RecursionFind(this, gameObject);
-        print(collidersList[0]);
+        if (collidersList.Count > 0)
+            print(collidersList[0]);
 	}
 
     /// <summary>

@@ -60,5 +60,6 @@ public class Finger : MonoBehaviour
 
 		// The line lives about one frame, so a new one is made each frame while attached.
 		GameObject.Destroy (myLine, Time.deltaTime);
+		GameObject.Destroy (lr.material, Time.deltaTime);
 	}
 }

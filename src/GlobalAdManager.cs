@@ -196,17 +196,17 @@ public class GlobalAdManager : PersistentLocalSingleton<GlobalAdManager>
             // Are ads enabled, isShopwingAds, is a commonly used method to find if user has no ads purchased
             if (CustomUnitySingletonPersistent<BaseDataManager>.Instance.persistentObject.isShowingAds)
             {
-                // onFinished runs only from the provider's finish callback. If ads are off or no
-                // interstitial is shown, it is never called.
+                // onFinished runs from the provider's finish callback, or at once when ads are off
+                // or no interstitial is shown.
                 if (hasInterstitial())
                 {
-                    // Display blackScreen to deactivate the app view
-                    Utils.setVisible(blackScreen, true);
-
                     // Use the ad provider currently selected
                     GameObject providerObject = adProviderObjects[SwitchIndex];
                     if (providerObject.GetComponent<AdProviderInterface>().hasInterstitial())
                     {
+                        // Display blackScreen to deactivate the app view
+                        Utils.setVisible(blackScreen, true);
+
                         // Send Analytic Hit for interstitial ad started
                         PersistentLocalSingleton<AnalyticsManagerOld>.Instance.SendEventHit("AdStarted_Interstitial", new Dictionary<string, object>()
                     {
@@ -237,6 +237,8 @@ public class GlobalAdManager : PersistentLocalSingleton<GlobalAdManager>
                             });
                         });
                     }
+                    else if (onFinished != null)
+                        onFinished();
                 }
                 else
                 {
@@ -245,8 +247,12 @@ public class GlobalAdManager : PersistentLocalSingleton<GlobalAdManager>
                     {
                         {"Placement", adPlacement},
                     });
+                    if (onFinished != null)
+                        onFinished();
                 }
             }
+            else if (onFinished != null)
+                onFinished();
         }
         catch (Exception e)
         {
@@ -272,13 +278,15 @@ public class GlobalAdManager : PersistentLocalSingleton<GlobalAdManager>
 
             // Compare number of actions (restart/) to the number set for interstitial ads to show
             adIndexNumber[index]++;
-            // With a max of 3, calls 1 and 2 only count and call 3 shows an ad. A max of 1 or less
-            // shows one on every call.
+            // With a max of 3, calls 1 and 2 only count (onFinished runs at once) and call 3 shows
+            // an ad. A max of 1 or less shows one on every call.
             if (adIndexNumber[index] >= adIndexMax[index])
             {
                 adIndexNumber[index] = 0; // Reset this counter
                 showInterstitial(adPlacement, onFinished);
             }
+            else if (onFinished != null)
+                onFinished();
 
             // The rotation advances on every counted call, whether or not an ad was shown. With
             // two providers and a max of 3, the 3rd call uses provider 0 and the 6th uses provider
@@ -289,6 +297,8 @@ public class GlobalAdManager : PersistentLocalSingleton<GlobalAdManager>
                 SwitchIndex = 0;
             }
         }
+        else if (onFinished != null)
+            onFinished();
     }
 
     /// <summary>
@@ -324,13 +334,17 @@ public class GlobalAdManager : PersistentLocalSingleton<GlobalAdManager>
             // Show rewarded videos from Heyzap
             if (adPlacement == REAWRD_ZONE_ID)
             {
-                // Attatch Audio Collback to detect when video finishes
-                HeyzapHandler.Instance.OnRewardedVideoAdAudioFinished += (a) =>
+                // Attatch Audio Collback to detect when video finishes; it detaches itself after
+                // this video
+                Action<string> onAudioFinished = null;
+                onAudioFinished = (a) =>
                 {
+                    HeyzapHandler.Instance.OnRewardedVideoAdAudioFinished -= onAudioFinished;
                     // onFinished is invoked without a null check, so rewarded callers must supply
                     // it.
                     onFinished();
                 };
+                HeyzapHandler.Instance.OnRewardedVideoAdAudioFinished += onAudioFinished;
 
                 // Show ad
                 HeyzapHandler.Instance.ShowRewardedVideoAds();

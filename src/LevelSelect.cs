@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -110,13 +111,16 @@ public class LevelSelect : MonoBehaviour
             if(DataManager.Instance.isLevelActive(currentPack, index-1) && !DataManager.Instance.isLevelActive(currentPack, index))
             {
                 // Once the video completes, the level is unlocked and every button is redrawn with
-                // its new state.
-                HeyzapHandler.Instance.OnRewardedVideoAdResultComplete += (data) =>
+                // its new state. The handler detaches itself, so it runs for this video alone.
+                Action<string> onComplete = null;
+                onComplete = (data) =>
                 {
+                    HeyzapHandler.Instance.OnRewardedVideoAdResultComplete -= onComplete;
                     DataManager.Instance.unlockLevel(currentPack, index);
                     for (int i = 0; i < levelsTable.elementsList.Count; i++)
                         levelsTable.elementsList[i].GetComponent<LevelButtonOld>().setButton(i, DataManager.Instance.isLevelActive(currentPack, i), DataManager.Instance.isLevelCompleted(currentPack, i), clickLevel);
                 };
+                HeyzapHandler.Instance.OnRewardedVideoAdResultComplete += onComplete;
                 HeyzapHandler.Instance.ShowRewardedVideoAds();
             }
         }

@@ -25,6 +25,14 @@ public class SettingsOld : MonoBehaviour
         }
     }
 
+    private void OnDisable()
+    {
+        musicToggle.onValueChanged.RemoveAllListeners();
+        soundToggle.onValueChanged.RemoveAllListeners();
+        for(int i = 0; i < positionToggles.Length; i++)
+            positionToggles[i].onValueChanged.RemoveAllListeners();
+    }
+
     public void updateMusic(bool newValue)
     {
         SoundManager.Instance.musicEnabled = musicToggle.isOn;

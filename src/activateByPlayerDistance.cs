@@ -24,7 +24,7 @@ public class activateByPlayerDistance : MonoBehaviour
         Check();
     }
 
-    void Check()
+    internal void Check()
     {
         // With no player the object is hidden; an inactive player leaves it unchanged.
         if (player != null)

@@ -316,9 +316,13 @@ public class LevelTests : SceneTest
         GameObject near = new GameObject(), far = new GameObject();
         manager.ais[0].objectToDeact = near;
         manager.ais[1].objectToDeact = far;
+        activateByPlayerDistance parentOnly = Make<activateByPlayerDistance>(new GameObject());
+        parentOnly.transform.position = players[1].transform.position;
+        manager.ais = manager.ais.Append(parentOnly).ToArray();
         Engine.Run(0.05f);
         Assert.True(near.activeSelf);
         Assert.False(far.activeSelf);
+        Assert.False(parentOnly.gameObject.activeInHierarchy);
         players[0].SetActive(false);
         Engine.Run(0.05f);
         Assert.False(near.activeSelf);
@@ -327,6 +331,7 @@ public class LevelTests : SceneTest
         Engine.Run(0.05f);
         Assert.True(far.activeSelf);
         Assert.False(near.activeSelf);
+        Assert.True(parentOnly.gameObject.activeInHierarchy);
     }
 
     [Fact]
@@ -391,6 +396,9 @@ public class LevelTests : SceneTest
         Assert.Equal(1, attacker.transform.localScale.x, 4);
         Assert.Equal(43, probe.line.positions[1].x);
         Assert.Equal(Color.red, probe.line.startColor);
+        Material material = probe.line.material;
+        Engine.Frame();
+        Assert.True(material == null);
         Collider hit = other.GetComponentInParent<Collider>();
         attacker.SendMessage("OnTriggerEnter", hit);
         attacker.SendMessage("OnTriggerEnter", hit);

@@ -99,6 +99,9 @@ public class MenuTests : SceneTest
         LevelButton(select, level).GetComponent<Button>().onClick.Invoke();
         Assert.Equal(opens ? "+-OOL" : "+-OLL", Shown(select));
         Assert.Equal(opens, log.ToString().Contains("Rewarded video shown"));
+        DataManager.Instance.currentPack = 1;
+        HeyzapHandler.Instance.ShowRewardedVideoAds();
+        Assert.False(DataManager.Instance.isLevelActive(1, level));
     }
 
     StorePanel MakeStore()

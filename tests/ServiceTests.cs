@@ -32,6 +32,10 @@ public class ServiceTests : SceneTest
     public void AdManagerShowsFirstBannerAndInterstitialBehindBlackScreen()
     {
         GlobalAdManager ads = Ads(false, false, false);
+        LocalDataManager.Instance.localData.enableCrosspromotionInterstitial = true;
+        int finished = 0;
+        ads.showInterstitial("menu", () => finished++);
+        Assert.Equal(1, finished);
         Assert.False(ads.blackScreen.activeSelf);
         ads.showBanner("bottom", "menu");
         Assert.Equal(1, Count("AdEmpty_Banner"));
@@ -43,9 +47,8 @@ public class ServiceTests : SceneTest
         Assert.False(Provider(ads, 1).bannerShown);
 
         Provider(ads, 0).hasFill = true;
-        int finished = 0;
         ads.showInterstitial("menu", () => finished++);
-        Assert.Equal(1, finished);
+        Assert.Equal(2, finished);
         Assert.Equal(1, Count("P0 interstitial shown"));
         Engine.Run(0.7f);
         Assert.True(ads.blackScreen.activeSelf);
@@ -58,8 +61,8 @@ public class ServiceTests : SceneTest
     {
         GlobalAdManager ads = Ads(true, true);
         List<int> calls = new List<int>();
-        for (int i = 1; i <= 6; i++) { int n = i; ads.showInterstitial(1, "restart", () => calls.Add(n)); }
-        Assert.Equal("3,6", string.Join(",", calls));
+        for (int i = 1; i <= 6; i++) ads.showInterstitial(1, "restart", () => calls.Add(Count("interstitial shown")));
+        Assert.Equal("0,0,1,1,1,2", string.Join(",", calls));
         Assert.Equal("P0 P1", string.Join(" ", Regex.Matches(log.ToString(), @"(P\d) interstitial shown").Select(m => m.Groups[1].Value)));
     }
 
@@ -73,7 +76,7 @@ public class ServiceTests : SceneTest
         int finished = 0;
         ads.showInterstitial("menu", () => finished++);
         for (int i = 0; i < 3; i++) ads.showInterstitial(1, "restart", () => finished++);
-        Assert.Equal(0, finished);
+        Assert.Equal(4, finished);
         Assert.False(ads.blackScreen.activeSelf);
         Assert.Equal(adsOn ? 2 : 0, Count("AdEmpty_Interstitial"));
     }

@@ -16,16 +16,13 @@ public class HeyzapHandler : SA_Singleton<HeyzapHandler>
     public bool IsRewardedVideoAvailable() { return hasFill; }
     public bool IsInterstitialAvailable() { return hasFill; }
 
-    /// <summary>Plays the video to its end: each event is raised once, then its handlers are forgotten.</summary>
+    /// <summary>Plays the video to its end and raises both events; their handlers stay attached.</summary>
     public void ShowRewardedVideoAds()
     {
         if (!hasFill) return;
         Debug.Log("Rewarded video shown");
-        Action<string> complete = OnRewardedVideoAdResultComplete, audioFinished = OnRewardedVideoAdAudioFinished;
-        OnRewardedVideoAdResultComplete = null;
-        OnRewardedVideoAdAudioFinished = null;
-        if (complete != null) complete("rewarded");
-        if (audioFinished != null) audioFinished("rewarded");
+        if (OnRewardedVideoAdResultComplete != null) OnRewardedVideoAdResultComplete("rewarded");
+        if (OnRewardedVideoAdAudioFinished != null) OnRewardedVideoAdAudioFinished("rewarded");
     }
 }
 

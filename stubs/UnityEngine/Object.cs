@@ -238,7 +238,8 @@ namespace UnityEngine
             GameObject go = obj as GameObject;
             if (go == null)
             {
-                Component c = (Component)obj;
+                Component c = obj as Component;
+                if (c == null) { obj.destroyed = true; return; }
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 if (c is MonoBehaviour) Refresh((MonoBehaviour)c);
